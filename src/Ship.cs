@@ -263,7 +263,7 @@ public partial class Ship: MonoBehaviour
         {
           tile = gm.FindTileAtPosition (transform.position);
           // The ship is assumed to always stand on a tile, so the lookup is not null-checked.
-          if (tile.Role != TileRole.Ocean)
+          if (tile.Role != TileRole.OpenSea)
           {
             gm.UIMessage ("The storm dashed your ship apart against the rocks! (Next time stick to open sea when storms are nearby.)");
             ShipCondition = 0;
@@ -333,6 +333,16 @@ public partial class Ship: MonoBehaviour
           MoveTo (tile);
       }
     }
+  }
+
+  // Start gliding to the tile; Update finishes the move over MoveTime and then runs the turn.
+  public void MoveTo (Tile tile)
+  {
+    m_isMoving = true;
+    m_moveStartTime = Time.time;
+    m_moveStart = transform.position;
+    m_moveEnd = new Vector3 (tile.transform.position.x, tile.transform.position.y, ZOffset);
+    m_moveEndTile = tile;
   }
 
   public int ChangeResource (string quantifier, int delta, int current, int weightPerUnit)
