@@ -35,6 +35,7 @@ public class Event_Kraken : Event
 			for (int i = 0; i < 5; i++) {
 				gm.TheShip.Crew[i] = 0;
 			}
+			gm.TheShip.CrewUsed = 0;
 			m_stage = STAGE_FAILURE;
 			MainText = "The Kraken makes a tasty meal out of your ship and crew.";
 			OptionText = new string[1];

@@ -119,6 +119,7 @@ public class Event_PirateAttack : Event
 			for (t=0;t<5;t++) {
 				gm.TheShip.Crew[t] = 0;
 			}
+			gm.TheShip.CrewUsed = 0;
 
 			gm.SetState(GameState.GameOver);
 			break;
@@ -410,6 +411,7 @@ public class Event_PirateAttack : Event
 			// always leaves at least one soldier.
 			int numKilled = Random.Range(0, gm.TheShip.Crew[2]);
 			gm.TheShip.Crew[2] = Mathf.Max(gm.TheShip.Crew[2]-numKilled, 0);
+			gm.TheShip.CrewUsed -= numKilled;
 			m_stage = STAGE_PLUNDER;
 			MainText = "We've taken control of the pirate ship! We lost " + numKilled.ToString() + " men in the fight, and now the pirates' bounty is ours!";
 			OptionText = new string[1];
@@ -417,6 +419,7 @@ public class Event_PirateAttack : Event
 		} else {
 			// A failed boarding kills every soldier, so the defence that follows relies on the +1
 			// roll alone.
+			gm.TheShip.CrewUsed -= gm.TheShip.Crew[2];
 			gm.TheShip.Crew[2] = 0;
 			m_stage = 2;
 			MainText = "Our attempt to board the pirate ship has ended in disaster: all of our soldiers have been killed, and they're sending their own boarding party back over!";

@@ -132,6 +132,7 @@ public class EventTests
     Click ("Well, that's depressing");
     Assert.Equal (GameState.GameOver, Gm.GetState ());
     Assert.True (Shows ("Your entire crew has perished!"));
+    Assert.True (Shows ("Total Crew\t\t\t\t\t0 members"));
   }
 
   [Fact]
@@ -176,6 +177,21 @@ public class EventTests
   }
 
   [Fact]
+  public void PiratesFailedBoardingLosesTheSoldiers ()
+  {
+    Meet<Event_PirateAttack> (pirates => {
+      pirates.OffensiveMoveChance = pirates.DefensiveBoardChance = 100;
+      pirates.OffensiveBoardChance = 0;
+    });
+    Click ("Set course to intercept: catch them off guard!");
+    Click ("Prepare to board");
+    Assert.Equal (0, TheShip.Crew [(int)CrewRole.Soldier]);
+    Assert.True (Shows ("Total Crew\t\t\t\t\t7 members"));
+    Click ("Stand firm and prepare to be boarded");
+    Assert.True (Shows ("defeated the pirate boarding party"));
+  }
+
+  [Fact]
   public void PiratesOutrunFailsThenDefeatEndsTheGame ()
   {
     Meet<Event_PirateAttack> (pirates => pirates.EscapeChance = pirates.DesperateAttackChance = pirates.DesperateBoardChance = 0);
@@ -186,6 +202,7 @@ public class EventTests
     Assert.True (Shows ("murdered the crew"));
     Click ("Well, that's depressing");
     Assert.True (Shows ("Your entire crew has perished!"));
+    Assert.True (Shows ("Total Crew\t\t\t\t\t0 members"));
   }
 
   [Fact]
