@@ -19,7 +19,7 @@ namespace UnityEngine
 
     public static void Destroy (Object obj)
     {
-      GameObject gameObject = obj is Component component ? component.gameObject : (GameObject)obj;
+      GameObject gameObject = (GameObject)obj;
       gameObject.destroyed = true;
       foreach (Component each in gameObject.components)
         each.destroyed = true;
