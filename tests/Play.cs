@@ -108,7 +108,7 @@ static class Play
   }
 
   // Every open-sea tile holds only this event; the first move meets it.
-  public static T Meet<T> (System.Action<T> setup = null) where T: Event
+  public static void Meet<T> (System.Action<T> setup = null) where T: Event
   {
     Outfitter ();
     T prefab = Prefab<T> ();
@@ -117,6 +117,5 @@ static class Play
     Gm.TilePrefabs [0].EventProbability = new[] { 1 };
     SetSail (false);
     Sail ();
-    return prefab;
   }
 }
