@@ -59,8 +59,7 @@ namespace UnityEngine
 
     public static void Frame ()
     {
-      MonoBehaviour[] behaviours = scene.Where (gameObject => gameObject.active)
-        .SelectMany (gameObject => gameObject.components).OfType<MonoBehaviour> ().ToArray ();
+      MonoBehaviour[] behaviours = ActiveComponents ().OfType<MonoBehaviour> ().ToArray ();
       foreach (MonoBehaviour behaviour in behaviours)
       {
         if (Live (behaviour) && !behaviour.started)
@@ -105,6 +104,12 @@ namespace UnityEngine
       Time.time += FrameTime;
     }
 
+    // The components of the scene's active objects, in creation order.
+    internal static IEnumerable<Component> ActiveComponents ()
+    {
+      return scene.Where (gameObject => gameObject.active).SelectMany (gameObject => gameObject.components);
+    }
+
     static bool Live (MonoBehaviour behaviour)
     {
       return behaviour && behaviour.gameObject.active;
@@ -123,15 +128,7 @@ namespace UnityEngine
 
     static void Send (MonoBehaviour behaviour, string name)
     {
-      MethodInfo method = Message (behaviour.GetType (), name);
-      try
-      {
-        method?.Invoke (behaviour, null);
-      }
-      catch (TargetInvocationException e)
-      {
-        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture (e.InnerException).Throw ();
-      }
+      Message (behaviour.GetType (), name)?.Invoke (behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
     }
 
     // The front-most started object with mouse messages in the world cell under the pointer.
@@ -140,8 +137,7 @@ namespace UnityEngine
       int x, y;
       if (!Camera.main.Cell (pointerX, Screen.height - pointerY, out x, out y))
         return null;
-      return scene.Where (gameObject => gameObject.active).SelectMany (gameObject => gameObject.components)
-        .OfType<MonoBehaviour> ().Where (behaviour => behaviour.started && Message (behaviour.GetType (), "OnMouseDown") != null)
+      return ActiveComponents ().OfType<MonoBehaviour> ().Where (behaviour => behaviour.started && Message (behaviour.GetType (), "OnMouseDown") != null)
         .Where (behaviour => Math.Round (behaviour.transform.position.x) == x && Math.Round (behaviour.transform.position.y) == y)
         .OrderBy (behaviour => behaviour.transform.position.z).FirstOrDefault ();
     }

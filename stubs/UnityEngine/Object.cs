@@ -32,7 +32,6 @@ namespace UnityEngine
     {
       GameObject source = original is Component component ? component.gameObject : (GameObject)original;
       GameObject copy = new GameObject (source.name + "(Clone)");
-      copy.active = source.active;
       Object result = copy;
       foreach (Component each in source.components)
       {
@@ -53,8 +52,7 @@ namespace UnityEngine
     // Only active objects in the scene, never prefabs, as an array of the asked type.
     public static Object[] FindObjectsOfType (Type type)
     {
-      Object[] found = Driver.scene.Where (gameObject => gameObject.active)
-        .SelectMany (gameObject => gameObject.components).Where (type.IsInstanceOfType).ToArray ();
+      Object[] found = Driver.ActiveComponents ().Where (type.IsInstanceOfType).ToArray ();
       Array typed = Array.CreateInstance (type, found.Length);
       Array.Copy (found, typed, found.Length);
       return (Object[])typed;
