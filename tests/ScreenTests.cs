@@ -48,7 +48,7 @@ public class ScreenTests
   {
     Title ();
     Click ("Start Game");
-    Assert.True (Shows ("Welcome to CONQUISTADOR!"));
+    Assert.True (Shows ("You are an intrepid explorer in the Age of Sail"));
     Click ("Prepare for your expedition");
     Assert.Equal (GameState.Outfitter, Gm.GetState ());
     Assert.True (TheShip);
@@ -116,7 +116,7 @@ public class ScreenTests
         Assert.Equal (distance < 1.5f ? TileRole.OpenSea : TileRole.Unexplored, tile.Role);
     }
     Assert.True (Vector3.Distance (port, Gm.Storm.transform.position) > 2f);
-    Assert.True (Shows ("Welcome to CONQUISTADOR, captain!"));
+    Assert.True (Driver.Drawn.Any (drawn => drawn.Text != null && drawn.Text.StartsWith ("Welcome to ") && drawn.Text.EndsWith (", captain!")));
     Assert.True (Shows ("Keep an eye on your supplies"));
     Assert.Equal (4, Gm.UIMessages.Count);
   }

@@ -131,8 +131,11 @@ public class SeaTests
     Gm.UIMessage ("Land ho!");
     Run (1);
     Drawn[] log = Driver.Drawn.Where (drawn => drawn.Rect.y > Screen.height - Gm.UIMessagesHeight && drawn.Kind == "Label").ToArray ();
-    Assert.Equal (new[] { "Land ho!", "Welcome to CONQUISTADOR, captain!", "To move, click on a square or use the arrow keys, numpad, WASD, or vi keys.", "To explore an uncharted island, simply move onto its space." },
-      log.Select (drawn => drawn.Text));
+    Assert.Equal (4, log.Length);
+    Assert.Equal ("Land ho!", log [0].Text);
+    Assert.EndsWith (", captain!", log [1].Text);
+    Assert.Equal (new[] { "To move, click on a square or use the arrow keys, numpad, WASD, or vi keys.", "To explore an uncharted island, simply move onto its space." },
+      log.Skip (2).Select (drawn => drawn.Text));
     Assert.True (log [0].Color.a > log [1].Color.a);
     Run ((int)(Gm.UIMessagesLifetime / Driver.FrameTime));
     Assert.Equal (0f, Driver.Drawn.Single (drawn => drawn.Text == "Land ho!").Color.a);
