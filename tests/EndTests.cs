@@ -40,10 +40,7 @@ public class EndTests
     SetSail (true);
     TheShip.LegendsFound = 1;
     TheShip.Gold = 2;
-    Tile port = Gm.FindTileAtPosition (TheShip.transform.position);
-    port.Events = new Event[] { home };
-    port.EventProbability = new[] { 1 };
-    port.TryEvent ();
+    TileWith (new[] { home }, new[] { 1 }).TryEvent ();
     Run ();
     Click ("Yes, retire and tally my earnings");
     Assert.Contains (Driver.Drawn, drawn => drawn.Texture == "success splash");

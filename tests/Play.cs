@@ -102,6 +102,15 @@ static class Play
     return to;
   }
 
+  // The ship's tile, given these events and weights.
+  public static Tile TileWith (Event[] events, int[] weights)
+  {
+    Tile tile = Gm.FindTileAtPosition (TheShip.transform.position);
+    tile.Events = events;
+    tile.EventProbability = weights;
+    return tile;
+  }
+
   public static T Prefab<T> () where T: Event
   {
     return Gm.TilePrefabs.Append (Gm.HomePortTile).SelectMany (tile => tile.Events).Append (Gm.Storm.StormEvent).OfType<T> ().First ();

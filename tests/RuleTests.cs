@@ -31,14 +31,6 @@ public class RuleTests
     Assert.Equal (new int[5], TheShip.Crew);
   }
 
-  static Tile TileWith (Event[] events, int[] weights)
-  {
-    Tile tile = Gm.FindTileAtPosition (TheShip.transform.position);
-    tile.Events = events;
-    tile.EventProbability = weights;
-    return tile;
-  }
-
   [Fact]
   public void TryEventPicksByWeightOnceUntilReset ()
   {
