@@ -114,10 +114,12 @@ public partial class Ship: MonoBehaviour
       // No crew left to sail the ship
       gm.SetState (GameState.GameOver);
     }
-    if (CrewMorale < MutinyThreshold)
+    if (CrewMorale < MutinyThreshold && !m_isMoving && m_moveEndTile)
     {
-      // Checked every frame while morale is below the threshold, not once per turn. The roll is
-      // 0..19, so the mutiny chance is (20 - morale) / 20; e.g. morale 5 gives 15 in 20, i.e. 75%.
+      // Rolled once per turn: on the first frame after a move and any event it opened, and
+      // clearing m_moveEndTile marks the roll done. The roll is 0..19, so the mutiny chance is
+      // (20 - morale) / 20; e.g. morale 5 gives 15 in 20, i.e. 75%.
+      m_moveEndTile = null;
       if (Random.Range (0, MutinyThreshold) < MutinyThreshold - CrewMorale)
       {
         // Mutiny

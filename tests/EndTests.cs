@@ -16,7 +16,13 @@ public class EndTests
     else if (cause == "wreck")
       TheShip.ShipCondition = 0;
     else
-      TheShip.CrewMorale = 0;
+    {
+      TheShip.CrewMorale = TheShip.Rum = 0;
+      Run ();
+      // Mutiny is rolled once per turn, not on the frames between turns.
+      Assert.Equal (GameState.InGame, Gm.GetState ());
+      Sail ();
+    }
     Run (2);
     Assert.Equal (GameState.GameOver, Gm.GetState ());
     Assert.True (Shows (reason));
