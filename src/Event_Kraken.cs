@@ -16,7 +16,7 @@ public class Event_Kraken : Event
 	public override void HandleChoice (int choice) {
 		switch (m_stage)
 		{
-		case 0:
+		case STAGE_START:
 			switch (choice)
 			{
 			case 0:
@@ -27,10 +27,10 @@ public class Event_Kraken : Event
 				break;
 			}
 			break;
-		case 1: // attempt to outrun failed
+		case STAGE_ESCAPE_FAILED: // attempt to outrun failed
 			FireAttack();
 			break;
-		case 2: // all options have failed.
+		case STAGE_DEFENSE_FAILED: // all options have failed.
 			// end of the game for our heroes!
 			for (int i = 0; i < 5; i++) {
 				gm.TheShip.Crew[i] = 0;
@@ -41,12 +41,12 @@ public class Event_Kraken : Event
 			OptionText = new string[1];
 			OptionText[0] = "Well, that's depressing";
 			break;
-		case 3: // victory!
+		case STAGE_VICTORY: // victory!
 			gm.TheShip.LegendsFound++;
 			gm.UIMessage("You have discovered a new legend: the Kraken.");
 			EndEvent();
 			break;
-		case 4: // continuing from failure
+		case STAGE_FAILURE: // continuing from failure
 			EndEvent();
 			break;
 		}
@@ -88,12 +88,12 @@ public class Event_Kraken : Event
 			// The fallback to cannons here does not check engineers, so FireAttack may run with
 			// zero rolls and always fail.
 			if (gm.TheShip.Cannons > 0 && gm.TheShip.Gunpowder > 0) {
-				m_stage = 1;
+				m_stage = STAGE_ESCAPE_FAILED;
 				MainText = "It's too fast, we can't get away!";
 				OptionText = new string[1];
 				OptionText[0] = "Fire all cannons!";
 			} else {
-				m_stage = 2;
+				m_stage = STAGE_DEFENSE_FAILED;
 				MainText = "It's too fast! We can't get away, and we don't have any cannons to fight back with! Oh my god we're DOOMED!";
 				OptionText = new string[1];
 				OptionText[0] = "Accept the inevitable";

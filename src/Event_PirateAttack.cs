@@ -210,20 +210,20 @@ public class Event_PirateAttack : Event
 			MainText = "You successfully evade the pirate ship.";
 			OptionText = new string[1];
 			OptionText[0] = "Phew! That was a close one!";	
-			m_stage = 3;
+			m_stage = STAGE_ROUTED_ENEMY;
 		} else {
 			// The cannon option is offered only when there is both a cannon and gunpowder to fire
 			// it.
 			if (gm.TheShip.Cannons > 0 && gm.TheShip.Gunpowder > 0) {
 				m_hasInitiative = false;
-				m_stage = 1;
+				m_stage = STAGE_EVADE_FAILED;
 				MainText = "Their ship is faster and more maneuverable than ours. They've caught up to us, and now we've lost the initiative! What do we do now?";
 				OptionText = new string[2];
 				OptionText[0] = "Hit them with our cannons!";
 				OptionText[1] = "Stand firm and prepare to be boarded";
 			} else {
 				m_hasInitiative = false;
-				m_stage = 2;
+				m_stage = STAGE_EVADE_FAILED_NO_CANNONS;
 				MainText = "Their ship is faster and more maneuverable than ours. They've caught up to us, and now we've lost the initiative! What do we do now?";
 				OptionText = new string[1];
 				OptionText[0] = "Stand firm and prepare to be boarded";
@@ -246,13 +246,13 @@ public class Event_PirateAttack : Event
 			}
 		}
 		if (victory) {
-			m_stage = 3;
+			m_stage = STAGE_ROUTED_ENEMY;
 			MainText = "Our volley connects! They're running scared!";
 			OptionText = new string[1];
 			OptionText[0] = "Good, we'll live to fight another day";
 		} else {
 			m_hasInitiative = false;
-			m_stage = 4;
+			m_stage = STAGE_DEFENSIVE_CANNONS_FAILED;
 			MainText = "They seem to be unfazed by our attack. They've pulled up alongside us and are preparing to board!";
 			OptionText = new string[1];
 			OptionText[0] = "Stand firm and prepare to be boarded";
@@ -266,13 +266,13 @@ public class Event_PirateAttack : Event
 	/// </summary>
 	void AwaitTheirArrival () {
 		if (gm.TheShip.Cannons > 0 && gm.TheShip.Gunpowder > 0) {
-			m_stage = 1;
+			m_stage = STAGE_EVADE_FAILED;
 			MainText = "They've caught up to us and are moving into boarding position. Your orders?";
 			OptionText = new string[2];
 			OptionText[0] = "Hit them with our cannons!";
 			OptionText[1] = "Stand firm and prepare to be boarded";
 		} else {
-			m_stage = 2;
+			m_stage = STAGE_EVADE_FAILED_NO_CANNONS;
 			MainText = "They've caught up to us and are moving into boarding position. Your orders?";
 			OptionText = new string[1];
 			OptionText[0] = "Stand firm and prepare to be boarded";
@@ -293,12 +293,12 @@ public class Event_PirateAttack : Event
 			}
 		}
 		if (victory) {
-			m_stage = 3;
+			m_stage = STAGE_ROUTED_ENEMY;
 			MainText = "Our crew has defeated the pirate boarding party. The pirate ship is retreating!";
 			OptionText = new string[1];
 			OptionText[0] = "Good, we'll live to fight another day";
 		} else {
-			m_stage = 5;
+			m_stage = STAGE_DEFEAT;
 			MainText = "The pirates have taken over our ship and murdered the crew.";
 			OptionText = new string[1];
 			OptionText[0] = "Well, that's depressing";
@@ -317,14 +317,14 @@ public class Event_PirateAttack : Event
 		
 		if (gainInitiative) {
 			if (gm.TheShip.Cannons > 0 && gm.TheShip.Gunpowder > 0) {
-				m_stage = 6;
+				m_stage = STAGE_ATTACKING;
 				MainText = "Looks like we surprised them! We've got the pirate ship cornered. What now?";
 				OptionText = new string[3];
 				OptionText[0] = "Hit them with our cannons!";
 				OptionText[1] = "Prepare to board";
 				OptionText[2] = "Attempt to disengage";
 			} else {
-				m_stage = 7;
+				m_stage = STAGE_ATTACKING_NO_CANNONS;
 				MainText = "Looks like we surprised them! We've got the pirate ship cornered. What now?";
 				OptionText = new string[2];
 				OptionText[0] = "Prepare to board";
@@ -333,14 +333,14 @@ public class Event_PirateAttack : Event
 		} else {
 			if (gm.TheShip.Cannons > 0 && gm.TheShip.Gunpowder > 0) {
 				m_hasInitiative = false;
-				m_stage = 1;
+				m_stage = STAGE_EVADE_FAILED;
 				MainText = "The pirates managed to outmaneuver us and are pulling up broadside. We've lost the initiative! What now?";
 				OptionText = new string[2];
 				OptionText[0] = "Hit them with our cannons!";
 				OptionText[1] = "Stand firm and prepare to be boarded";
 			} else {
 				m_hasInitiative = false;
-				m_stage = 2;
+				m_stage = STAGE_EVADE_FAILED_NO_CANNONS;
 				MainText = "The pirates managed to outmaneuver us and are pulling up broadside. We've lost the initiative! What now?";
 				OptionText = new string[1];
 				OptionText[0] = "Stand firm and prepare to be boarded";
@@ -361,7 +361,7 @@ public class Event_PirateAttack : Event
 		}
 		if (victory) {
 			m_crippledEnemy = true;
-			m_stage = 8;
+			m_stage = STAGE_CRIPPLED_ENEMY;
 			MainText = "Our cannons have crippled the pirate ship. It's dead in the water!";
 			OptionText = new string[2];
 			OptionText[0] = "Prepare to board";
@@ -380,14 +380,14 @@ public class Event_PirateAttack : Event
 				// The previous volley may have used the last gunpowder, so the cannon option is
 				// checked again.
 				if (gm.TheShip.Cannons > 0 && gm.TheShip.Gunpowder > 0) {
-					m_stage = 6;
+					m_stage = STAGE_ATTACKING;
 					MainText = "Our volley doesn't seem to have fazed them. They've fired back a countervolley and damaged our ship! What should we do now?";
 					OptionText = new string[3];
 					OptionText[0] = "Hit them again!";
 					OptionText[1] = "Prepare to board";
 					OptionText[2] = "Attempt to disengage";
 				} else {
-					m_stage = 7;
+					m_stage = STAGE_ATTACKING_NO_CANNONS;
 					MainText = "Our volley doesn't seem to have fazed them. They've fired back a countervolley and damaged our ship! What should we do now?";
 					OptionText = new string[2];
 					OptionText[0] = "Prepare to board";
@@ -421,7 +421,7 @@ public class Event_PirateAttack : Event
 			// roll alone.
 			gm.TheShip.CrewUsed -= gm.TheShip.Crew[2];
 			gm.TheShip.Crew[2] = 0;
-			m_stage = 2;
+			m_stage = STAGE_EVADE_FAILED_NO_CANNONS;
 			MainText = "Our attempt to board the pirate ship has ended in disaster: all of our soldiers have been killed, and they're sending their own boarding party back over!";
 			OptionText = new string[1];
 			OptionText[0] = "Stand firm and prepare to be boarded";
