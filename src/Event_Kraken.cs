@@ -104,13 +104,13 @@ public class Event_Kraken : Event
 	void FireAttack () {
 		// Each volley fires as many cannons as there are gunpowder barrels, and spends that many
 		// barrels.
-		int numDown = Mathf.Min(gm.TheShip.Cannons, gm.TheShip.Gunpowder);
-		gm.TheShip.Gunpowder = gm.TheShip.ChangeResource("barrels of gunpowder", -numDown, gm.TheShip.Gunpowder, Ship.GunpowderWeight);
+		int numFired = Mathf.Min(gm.TheShip.Cannons, gm.TheShip.Gunpowder);
+		gm.TheShip.Gunpowder = gm.TheShip.ChangeResource("barrels of gunpowder", -numFired, gm.TheShip.Gunpowder, Ship.GunpowderWeight);
 
 		bool victory = false;
 		// Rolls equal cannons fired times engineers, e.g. 3 cannons and 2 engineers give 6 tries
 		// at 20%.
-		for (int i = 0; i < numDown * gm.TheShip.Crew[1]; i++) {
+		for (int i = 0; i < numFired * gm.TheShip.Crew[1]; i++) {
 			if (Random.Range(0, 100)<InitialAttackChance) {
 				victory = true;
 				break;

@@ -232,12 +232,12 @@ public class Event_PirateAttack : Event
 	}
 
 	void FireDefensiveCannons () {
-		int numDown = Mathf.Min(gm.TheShip.Cannons, gm.TheShip.Gunpowder);
-		gm.TheShip.Gunpowder = gm.TheShip.ChangeResource("barrels of gunpowder", -numDown, gm.TheShip.Gunpowder, Ship.GunpowderWeight);
+		int numFired = Mathf.Min(gm.TheShip.Cannons, gm.TheShip.Gunpowder);
+		gm.TheShip.Gunpowder = gm.TheShip.ChangeResource("barrels of gunpowder", -numFired, gm.TheShip.Gunpowder, Ship.GunpowderWeight);
 
 		bool victory = false;
 		// Rolls equal cannons fired times engineers; with no engineers the volley always fails.
-		for (int i = 0; i < numDown * gm.TheShip.Crew[1]; i++) {
+		for (int i = 0; i < numFired * gm.TheShip.Crew[1]; i++) {
 			// Uses the desperate chance once initiative is lost; after a failed evasion that is
 			// 25% per roll instead of 50%.
 			if (Random.Range(0, 100)<(!m_hasInitiative ? DesperateAttackChance : DefensiveAttackChance)) {
@@ -349,11 +349,11 @@ public class Event_PirateAttack : Event
 	}
 
 	void FireOffensiveCannons () {
-		int numDown = Mathf.Min(gm.TheShip.Cannons, gm.TheShip.Gunpowder);
-		gm.TheShip.Gunpowder = gm.TheShip.ChangeResource("barrels of gunpowder", -numDown, gm.TheShip.Gunpowder, Ship.GunpowderWeight);
+		int numFired = Mathf.Min(gm.TheShip.Cannons, gm.TheShip.Gunpowder);
+		gm.TheShip.Gunpowder = gm.TheShip.ChangeResource("barrels of gunpowder", -numFired, gm.TheShip.Gunpowder, Ship.GunpowderWeight);
 		
 		bool victory = false;
-		for (int i = 0; i < numDown * gm.TheShip.Crew[1]; i++) {
+		for (int i = 0; i < numFired * gm.TheShip.Crew[1]; i++) {
 			if (Random.Range(0, 100)<OffensiveAttackChance) {
 				victory = true;
 				break;

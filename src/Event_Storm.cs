@@ -27,17 +27,17 @@ public class Event_Storm : Event
 				switch (choice)
 				{
 				case 0: // they'll hold on
-					bool escaped = false;
+					bool endured = false;
 					// Riding it out rolls once per engineer (Crew[1]); with none the ship is
 					// always destroyed.
 					for (int i = 0; i < gm.TheShip.Crew[1]; i++) {
 						if (Random.Range(0, 100)<EndureChance) {
-							escaped = true;
+							endured = true;
 							break;
 						}
 					}
 
-					if (escaped) {
+					if (endured) {
 						MainText = "You managed to ride out the storm safely, although the ship was damaged somewhat in the process.";
 						OptionText = new string[1];
 						OptionText[0] = "Well, that's depressing";
@@ -53,17 +53,17 @@ public class Event_Storm : Event
 					}
 					break;
 				case 1: // try to outrun
-					bool escaped1 = false;
+					bool escaped = false;
 					// Steering clear rolls once per deckhand; ten deckhands at 10% succeed about
 					// 65% of the time.
 					for (int i = 0; i < gm.TheShip.Crew[0]; i++) {
 						if (Random.Range(0, 100)<EscapeChance) {
-							escaped1 = true;
+							escaped = true;
 							break;
 						}
 					}
 					
-					if (escaped1) {
+					if (escaped) {
 						MainText = "You managed to escape the storm, although the ship was damaged somewhat in the process.";
 						OptionText = new string[1];
 						OptionText[0] = "Well, that's depressing";
