@@ -33,8 +33,8 @@ public class Event: MonoBehaviour
     int titleX = dialogX + dialogBorder;
     int titleY = dialogY + dialogBorder;
     int titleWidth = dialogWidth - dialogBorder * 2;
-    // The full inner height, used to anchor the buttons to the bottom of the dialog.
-    int titleH = dialogHeight - dialogBorder * 2;
+    // Used to anchor the buttons to the bottom of the dialog.
+    int innerHeight = dialogHeight - dialogBorder * 2;
 
     int titleSplashY = titleY + titleHeight + splashOffset;
 
@@ -42,17 +42,17 @@ public class Event: MonoBehaviour
 
     int buttonX = Screen.width / 2 - buttonWidth / 2 + offsetX;
     // Buttons stack upward from the bottom, so more options leave less room for the main text.
-    int buttonY = titleY + titleH - (buttonHeight + buttonOffset) * OptionText.Length;
+    int buttonY = titleY + innerHeight - (buttonHeight + buttonOffset) * OptionText.Length;
 
     int mainH = buttonY - mainY - buttonOffset;
       
     // Draw the window
-    Rect first = new Rect (dialogX, dialogY, dialogWidth, dialogHeight);
-    GUI.Box (first, "");
-    Rect t1 = new Rect (titleX, titleY, titleWidth, titleHeight);
-    GUI.Label (t1, TitleText);
-    Rect s1 = new Rect (titleX, titleSplashY, splashWidth, splashHeight);
-    GUI.DrawTexture (s1, SplashTexture);
+    Rect dialogRect = new Rect (dialogX, dialogY, dialogWidth, dialogHeight);
+    GUI.Box (dialogRect, "");
+    Rect titleRect = new Rect (titleX, titleY, titleWidth, titleHeight);
+    GUI.Label (titleRect, TitleText);
+    Rect splashRect = new Rect (titleX, titleSplashY, splashWidth, splashHeight);
+    GUI.DrawTexture (splashRect, SplashTexture);
     Rect main = new Rect (titleX, mainY, titleWidth, mainH);
     GUI.Label (main, MainText);
 
