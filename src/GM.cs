@@ -527,77 +527,77 @@ public class GM : MonoBehaviour
 		// middle. It is recomputed below for the full-width rows.
 		int left = Screen.width / 2 - (COLUMN_SPACING / 2 + columnWidth + tooltipMargin * 2 + buttonHeight + buttonHeight / 2);
 		
-		int h = 64; // Temporary height variable
-		int previousTop = h;
+		int top = 64;
+		int previousTop = top;
 		
 		Rect outfitterBox = new Rect(tooltipMargin, tooltipMargin, Screen.width - tooltipMargin * 2, Screen.height - tooltipMargin * 2);
         GUI.Box(outfitterBox, "");
 		
-		Rect instructionLabel = new Rect(left, h, (Screen.width / 2 - left) * 2, buttonHeight * 3);
+		Rect instructionLabel = new Rect(left, top, (Screen.width / 2 - left) * 2, buttonHeight * 3);
 		GUI.Label(instructionLabel, "Prepare for your journey! The crown will advance you all necessary expenses, " +
 		   "which will be deducted from your earnings when -- or if -- you return.");
-		h += (buttonHeight + margin) * 2;
+		top += (buttonHeight + margin) * 2;
 		
-		Rect sums = new Rect(left, h, (Screen.width / 2 - left) * 2, buttonHeight);
+		Rect sums = new Rect(left, top, (Screen.width / 2 - left) * 2, buttonHeight);
 		GUI.Label(sums, "Debt: $" + TheShip.Debt +
 			"\t\t\t\tCargo " + TheShip.CargoUsed + " / " + Ship.CargoCapacity +
 			"\t\t\t\tCrew " + TheShip.CrewUsed + " / " + Ship.CrewCapacity +
 			"\t\t\t\t(Hold SHIFT to add/remove 10x)");
-		h += (buttonHeight + margin) * 2;
+		top += (buttonHeight + margin) * 2;
 		
-		previousTop = h;
+		previousTop = top;
 		GUI.color = UIHeadingColor;
-		Rect outfitLabel = new Rect(left, h, columnWidth, buttonHeight);
+		Rect outfitLabel = new Rect(left, top, columnWidth, buttonHeight);
 		GUI.Label(outfitLabel, "Resources");
-		h += buttonHeight + margin;
+		top += buttonHeight + margin;
 		GUI.color = UILineColor;
 		
-		TheShip.Food = DoOutfitterResourceElement("Food\t\t\t\t\t\t", "crates", Ship.FoodDescription, TheShip.Food, Ship.FoodCost, Ship.FoodWeight, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Rum = DoOutfitterResourceElement("Rum\t\t\t\t\t\t", "barrels", Ship.RumDescription, TheShip.Rum, Ship.RumCost, Ship.RumWeight, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Medicine = DoOutfitterResourceElement("Medicine\t\t\t\t", "cases", Ship.MedicineDescription, TheShip.Medicine, Ship.MedicineCost, Ship.MedicineWeight, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Cannons = DoOutfitterResourceElement("Cannons\t\t\t\t", "", Ship.CannonsDescription, TheShip.Cannons, Ship.CannonsCost, Ship.CannonsWeight, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Gunpowder = DoOutfitterResourceElement("Gunpowder\t\t\t", "barrels", Ship.GunpowderDescription, TheShip.Gunpowder, Ship.GunpowderCost, Ship.GunpowderWeight, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
+		TheShip.Food = DoOutfitterResourceElement("Food\t\t\t\t\t\t", "crates", Ship.FoodDescription, TheShip.Food, Ship.FoodCost, Ship.FoodWeight, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Rum = DoOutfitterResourceElement("Rum\t\t\t\t\t\t", "barrels", Ship.RumDescription, TheShip.Rum, Ship.RumCost, Ship.RumWeight, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Medicine = DoOutfitterResourceElement("Medicine\t\t\t\t", "cases", Ship.MedicineDescription, TheShip.Medicine, Ship.MedicineCost, Ship.MedicineWeight, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Cannons = DoOutfitterResourceElement("Cannons\t\t\t\t", "", Ship.CannonsDescription, TheShip.Cannons, Ship.CannonsCost, Ship.CannonsWeight, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Gunpowder = DoOutfitterResourceElement("Gunpowder\t\t\t", "barrels", Ship.GunpowderDescription, TheShip.Gunpowder, Ship.GunpowderCost, Ship.GunpowderWeight, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
 		
 		// The crew column starts at the same top as the resources column, just right of the centre
 		// gap.
 		left = Screen.width / 2 + (COLUMN_SPACING / 2);
-		h = previousTop;
+		top = previousTop;
 		
 		GUI.color = UIHeadingColor;
-		Rect crewLabel = new Rect(left, h, columnWidth, buttonHeight);
+		Rect crewLabel = new Rect(left, top, columnWidth, buttonHeight);
 		GUI.Label(crewLabel, "Crew");
-		h += buttonHeight + margin;
+		top += buttonHeight + margin;
 		GUI.color = UILineColor;
 		
 		// Crew slots 0-4 are deckhands, engineers, soldiers, doctors and priests. The status panel
 		// reads the same indices.
-		TheShip.Crew[0] = DoOutfitterCrewElement("Deckhands\t\t\t\t", Ship.DeckhandsDescription, TheShip.Crew[0], Ship.DeckhandsCost, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Crew[1] = DoOutfitterCrewElement("Engineers\t\t\t\t\t", Ship.EngineersDescription, TheShip.Crew[1], Ship.EngineersCost, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Crew[2] = DoOutfitterCrewElement("Soldiers\t\t\t\t\t", Ship.SoldiersDescription, TheShip.Crew[2], Ship.SoldiersCost, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Crew[3] = DoOutfitterCrewElement("Doctors\t\t\t\t\t\t", Ship.DoctorsDescription, TheShip.Crew[3], Ship.DoctorsCost, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += buttonHeight + margin;
-		TheShip.Crew[4] = DoOutfitterCrewElement("Priests\t\t\t\t\t\t", Ship.PriestsDescription, TheShip.Crew[4], Ship.PriestsCost, left, h, columnWidth, buttonHeight, tooltipMargin);
-		h += (buttonHeight + margin) * 2;
+		TheShip.Crew[0] = DoOutfitterCrewElement("Deckhands\t\t\t\t", Ship.DeckhandsDescription, TheShip.Crew[0], Ship.DeckhandsCost, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Crew[1] = DoOutfitterCrewElement("Engineers\t\t\t\t\t", Ship.EngineersDescription, TheShip.Crew[1], Ship.EngineersCost, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Crew[2] = DoOutfitterCrewElement("Soldiers\t\t\t\t\t", Ship.SoldiersDescription, TheShip.Crew[2], Ship.SoldiersCost, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Crew[3] = DoOutfitterCrewElement("Doctors\t\t\t\t\t\t", Ship.DoctorsDescription, TheShip.Crew[3], Ship.DoctorsCost, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += buttonHeight + margin;
+		TheShip.Crew[4] = DoOutfitterCrewElement("Priests\t\t\t\t\t\t", Ship.PriestsDescription, TheShip.Crew[4], Ship.PriestsCost, left, top, columnWidth, buttonHeight, tooltipMargin);
+		top += (buttonHeight + margin) * 2;
 		
 		GUI.color = UIHeadingColor;
 		
 		left = Screen.width / 2 - (COLUMN_SPACING / 2 + columnWidth + tooltipMargin * 2 + buttonHeight + buttonHeight / 2);
 		
-		Rect tooltipLabel = new Rect(left, h, (Screen.width / 2 - left) * 2, buttonHeight * 3);
+		Rect tooltipLabel = new Rect(left, top, (Screen.width / 2 - left) * 2, buttonHeight * 3);
 		// GUI.tooltip holds the tooltip of whichever row control the pointer is over, so this line
 		// shows that item's description.
 		GUI.Label(tooltipLabel, GUI.tooltip);
-		h += (buttonHeight + margin) * 2;
+		top += (buttonHeight + margin) * 2;
 		
-		Rect loadoutButton = new Rect(left, h, 256, 32);
+		Rect loadoutButton = new Rect(left, top, 256, 32);
 		if(GUI.Button(loadoutButton, "Default Loadout"))
 		{
 			TheShip.Food = TheShip.Rum = 100;
@@ -619,8 +619,8 @@ public class GM : MonoBehaviour
 			TheShip.Debt += TheShip.Crew[0] * Ship.DeckhandsCost + TheShip.Crew[1] * Ship.EngineersCost + TheShip.Crew[2] * Ship.SoldiersCost + TheShip.Crew[3] * Ship.DoctorsCost + TheShip.Crew[4] * Ship.PriestsCost;
 		}
 		
-		h += 48;
-		Rect clearLoadoutButton = new Rect(left, h, 256, 32);
+		top += 48;
+		Rect clearLoadoutButton = new Rect(left, top, 256, 32);
 		if(GUI.Button(clearLoadoutButton, "Clear Loadout"))
 		{
 			TheShip.Food = TheShip.Rum = 0;
@@ -633,19 +633,19 @@ public class GM : MonoBehaviour
 			TheShip.Debt = 0;
 		}
 		
-		h += 48;
+		top += 48;
 		// Sailing needs at least one crew member. GetCrewCount is also checked at the end of the
 		// game.
 		if(TheShip.GetCrewCount() > 0)
 		{
-			Rect goButton = new Rect(left, h, 256, 32);
+			Rect goButton = new Rect(left, top, 256, 32);
 			if(GUI.Button(goButton, "Set Sail!"))
 				SetState(GameState.InGame);
 		}
 		else
 		{
-			Rect tooltipLabel2 = new Rect(left, h, 512, 32);
-			GUI.Label(tooltipLabel2, "Add some crew members before embarking on your journey.");
+			Rect hintLabel = new Rect(left, top, 512, 32);
+			GUI.Label(hintLabel, "Add some crew members before embarking on your journey.");
 		}
 	}
 
