@@ -708,7 +708,7 @@ public class GM : MonoBehaviour
                 // this loop endless.
                 while(true)
                 {
-                    Storm.transform.position = new Vector3(Random.Range(0, MapWidth), Random.Range(0, MapHeight), global::Storm.ZOffset);
+                    Storm.transform.position = new Vector3(Random.Range(0, MapWidth), Random.Range(0, MapHeight), Storm.ZOffset);
                     if (Vector3.Distance(TheShip.transform.position, Storm.transform.position) > 2.0f)
                         break;
                 }
