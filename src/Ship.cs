@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class Ship: MonoBehaviour
+public class Ship: MonoBehaviour
 {
   // Ship stats - put in order of relevance to make managing inspector easier
   public static float ZOffset = -0.1f;
