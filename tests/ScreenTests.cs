@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -116,7 +115,7 @@ public class ScreenTests
         Assert.Equal (distance < 1.5f ? TileRole.OpenSea : TileRole.Unexplored, tile.Role);
     }
     Assert.True (Vector3.Distance (port, Gm.Storm.transform.position) > 2f);
-    Assert.True (Driver.Drawn.Any (drawn => drawn.Text != null && drawn.Text.StartsWith ("Welcome to ") && drawn.Text.EndsWith (", captain!")));
+    Assert.Contains (Driver.Drawn, drawn => drawn.Text != null && drawn.Text.StartsWith ("Welcome to ") && drawn.Text.EndsWith (", captain!"));
     Assert.True (Shows ("Keep an eye on your supplies"));
     Assert.Equal (4, Gm.UIMessages.Count);
   }
