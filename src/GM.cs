@@ -458,7 +458,7 @@ public class GM : MonoBehaviour
 		if(GUI.Button(new Rect(x + w + m + h + h / 2, y, h, h), new GUIContent("+", tooltip)))
 		{
 			int amount = (!Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.RightShift)) ? 1 : 10;
-			// The step is clamped to the free berths. With a capacity of 20 and 15 used, a
+			// The step is clamped to the free berths. With a capacity of 10 and 5 used, a
 			// shift-click adds 5.
 			amount = Mathf.Min(amount, Ship.CrewCapacity - TheShip.CrewUsed);
 			
